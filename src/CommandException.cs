@@ -1,0 +1,10 @@
+using System;
+
+namespace DravaVio
+{
+    class CommandException : Exception
+    {
+        public CommandException(string message) : base(message) {
+        }
+    }
+}

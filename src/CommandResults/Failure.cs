@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace DravaVio.CommandResults
+{
+    [DataContract]
+    class Failure
+    {
+        [DataMember]
+        public string failure { get; set; }
+    }
+}

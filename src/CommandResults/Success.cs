@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace DravaVio.CommandResults
+{
+    [DataContract]
+    class Success
+    {
+    }
+}

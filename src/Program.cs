@@ -1,0 +1,11 @@
+using System.ServiceProcess;
+
+namespace DravaVio
+{
+    static class Program
+    {
+        static void Main() {
+            ServiceBase.Run(new AgentService());
+        }
+    }
+}
