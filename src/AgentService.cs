@@ -14,7 +14,6 @@ namespace DravaVio
         private ProcessManager processManager;
         private CommandManager commandManager;
         private HttpListener listener;
-        private Thread listenerThread;
 
         public AgentService() {
             ServiceName = "EllaTra";
@@ -30,7 +29,7 @@ namespace DravaVio
             listener.Start();
             logger.Write("Service started, listening on port {0}", config.Port);
 
-            listenerThread = new Thread(Listen);
+            Thread listenerThread = new Thread(Listen);
             listenerThread.IsBackground = true;
             listenerThread.Start();
         }
