@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.IO;
 using System.Diagnostics;
 using System.Timers;
+using System.Threading.Tasks;
 
 namespace DravaVio
 {
@@ -30,6 +31,9 @@ namespace DravaVio
         [DllImport("kernel32.dll")]
         static extern int ResumeThread(IntPtr hThread);
 
+        [DllImport("kernel32.dll")]
+        static extern bool CloseHandle(IntPtr hObject);
+
         private Process process;
         private string processType = "";
         private string pathToDataFile = "";
@@ -44,6 +48,9 @@ namespace DravaVio
         private long resumeTime = 0;
 
         private System.Timers.Timer updateTimer = null;
+
+        private Task<string> stdoutTask;
+        private Task<string> stderrTask;
 
         public InvokedProcess() {
             process = new Process();
@@ -215,10 +222,11 @@ namespace DravaVio
 
                 if (pOpenThread == IntPtr.Zero)
                 {
-                    break;
+                    continue;
                 }
 
                 SuspendThread(pOpenThread);
+                CloseHandle(pOpenThread);
             }
             isSuspended = true;
         }
@@ -234,10 +242,11 @@ namespace DravaVio
 
                 if (pOpenThread == IntPtr.Zero)
                 {
-                    break;
+                    continue;
                 }
 
                 ResumeThread(pOpenThread);
+                CloseHandle(pOpenThread);
             }
             isSuspended = false;
         }
@@ -248,6 +257,9 @@ namespace DravaVio
             if( !attachedToExistingProcess )
             {
                 process.Start();
+                // read while it runs, so that a full pipe can't block the process
+                stdoutTask = process.StandardOutput.ReadToEndAsync();
+                stderrTask = process.StandardError.ReadToEndAsync();
             }
 
             if (resumeTime > 0 && resumeTime > processStartTime)
@@ -280,8 +292,8 @@ namespace DravaVio
                     result.Stderr = "";
                 }
                 else {
-                    result.Stdout = process.StandardOutput.ReadToEnd();
-                    result.Stderr = process.StandardError.ReadToEnd();
+                    result.Stdout = stdoutTask.Result;
+                    result.Stderr = stderrTask.Result;
                 }
                 result.ExitCode = process.ExitCode;
                 resultReturned = true;

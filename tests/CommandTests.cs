@@ -40,6 +40,12 @@ namespace DravaVio.Tests
             string json = null;
             Agent.WaitFor(() => !(json = agent.Call("cmd", "getresult", "pid", pid.ToString())).Contains("still running"));
             Assert.Equal("{\"success\":{\"exitcode\":3,\"stderr\":\"err\\n\",\"stdout\":\"out 0 a b\\n\"}}", json);
+
+            // more output than a pipe holds
+            string big = new string('x', 70000);
+            pid = agent.Start("tool.sh", "0 " + big);
+            Agent.WaitFor(() => !(json = agent.Call("cmd", "getresult", "pid", pid.ToString())).Contains("still running"));
+            Assert.Contains("\"stdout\":\"out 0 " + big + "\\n\"", json);
         }
 
         [Fact]
