@@ -74,10 +74,10 @@ namespace DravaVio
         {
             var ser = new DataContractJsonSerializer(result.GetType());
 
-            var stream1 = new MemoryStream();
-            ser.WriteObject(stream1, result);
+            var stream = new MemoryStream();
+            ser.WriteObject(stream, result);
 
-            return Encoding.UTF8.GetString(stream1.ToArray());
+            return Encoding.UTF8.GetString(stream.ToArray());
          
         }
     }

@@ -22,9 +22,7 @@ namespace DravaVio
             
 			FileExistsCommand_Result result = new FileExistsCommand_Result();
 
-            string success = System.IO.File.Exists(path) ? "1": "0";
-
-			result.success = success;
+			result.success = System.IO.File.Exists(path) ? "1": "0";
 
             return result;
 		}

@@ -145,16 +145,16 @@ namespace DravaVio
 
         private string CreateSQLIOCfgFile(DriveInfo drive) 
         {
-            string cfgPathlFile = Path.Combine(drive.Name, config.SqlioCfgFileName);
+            string cfgFilePath = Path.Combine(drive.Name, config.SqlioCfgFileName);
 
             ulong testFileSize = config.SqlioTestFileSizeMB;
 
             logger.Write("Creating sqlio.cfg file");
-            logger.Write("\tsqlio file path: {0} ", cfgPathlFile);
+            logger.Write("\tsqlio file path: {0} ", cfgFilePath);
             logger.Write("\tsqlio file size: {0} MB", testFileSize);
             logger.Write("");
 
-            FileStream dataStream = File.Open(cfgPathlFile, FileMode.Create, FileAccess.Write);
+            FileStream dataStream = File.Open(cfgFilePath, FileMode.Create, FileAccess.Write);
             StreamWriter dataFile = new StreamWriter(dataStream, Encoding.ASCII);
             string testDataPath = Path.Combine(drive.Name, config.SqlioTestFileName);
 
@@ -169,7 +169,7 @@ namespace DravaVio
             dataFile = null;
             dataStream.Close();
 
-            return cfgPathlFile;
+            return cfgFilePath;
         }
     }
 }
